@@ -129,7 +129,7 @@ namespace ConversationControl
                // the grid creates its elements.
                column.Width = 270;
                column.CellMultiLine = DefaultableBoolean.True;
-               column.Style = ColumnStyle.HTML;
+               column.Style = Infragistics.Win.UltraWinGrid.ColumnStyle.HTML;
             }
 
             // Lets each row grow to fit its multiline HTML text.

@@ -161,7 +161,7 @@ namespace Infragistics.Win.UltraWinGrid
          int padding = bandOverride.CellPadding;
          int spacing = bandOverride.CellSpacing;
          List<UltraGridColumn> columns = VisibleColumns();
-         int[] heights = _rows.Select(row => columns.Select(column => (int) Math.Ceiling(graphics.MeasureString(CellText(row.Cells[column.Key]), Font, column.Width - 2 * padding).Height)).DefaultIfEmpty().Max() + 2 * (padding + spacing)).ToArray();
+         int[] heights = _rows.Select(row => columns.Select(column => TextHeight(graphics, row.Cells[column.Key], column.Width - 2 * padding)).DefaultIfEmpty().Max() + 2 * (padding + spacing)).ToArray();
 
          int target = _rows.IndexOf(_scrollTarget);
          if (target >= 0)
@@ -189,6 +189,11 @@ namespace Infragistics.Win.UltraWinGrid
             });
             top += heights[index];
          }
+      }
+
+      private int TextHeight(Graphics graphics, UltraGridCell cell, int width)
+      {
+         return (int) Math.Ceiling(graphics.MeasureString(CellText(cell), Font, width).Height);
       }
 
       private static string CellText(UltraGridCell cell)

@@ -16,7 +16,6 @@ namespace Infragistics.Win.UltraWinGrid
    public class UltraGrid : Control, ISupportInitialize
    {
       private readonly List<UltraGridRow> _rows = new List<UltraGridRow>();
-      private object _dataSource;
       private IList _list;
       private UltraGridRow _activeRow;
       private UltraGridRow _scrollTarget;
@@ -50,10 +49,8 @@ namespace Infragistics.Win.UltraWinGrid
       /// </summary>
       public object DataSource
       {
-         get { return _dataSource; }
          set
          {
-            _dataSource = value;
             _list = (IList) ListBindingHelper.GetList(value);
             ((IBindingList) _list).ListChanged += ListChanged;
             DisplayLayout.Bands[0].Columns.Bind(ListBindingHelper.GetListItemProperties(_list));

@@ -59,19 +59,16 @@ namespace ConversationControl
                // Uses the appearance set on the cell in InitializeRow. The fill comes after the
                // outline, so it covers the inner half of the 3-pixel pen.
                var brush = new SolidBrush(((CellUIElement) drawParams.Element).Cell.Appearance.BackColor);
-               drawParams.Graphics.FillRegion(brush, new Region(p));
+               using (var region = new Region(p))
+                  drawParams.Graphics.FillRegion(brush, region);
 
                brush.Dispose();
                pen.Dispose();
             }
 
-            // In the before phase the method returns false, so the grid still draws the cell's
-            // content.
-            if (drawPhase == DrawPhase.AfterDrawElement)
-            {
-               drawParams.AppearanceData.BackColorAlpha = Alpha.UseAlphaLevel;
-               return true;
-            }
+            // The bubble stands in for the grid's own back colour, and the method returns false, so
+            // the grid still draws the cell's content over it.
+            drawParams.AppearanceData.BackColorAlpha = Alpha.UseAlphaLevel;
          }
 
          return false;
@@ -86,7 +83,7 @@ namespace ConversationControl
          if (drawParams.Element is RowUIElement)
             return DrawPhase.BeforeDrawBackColor | DrawPhase.BeforeDrawBorders;
          else if (drawParams.Element is CellUIElement)
-            return DrawPhase.BeforeDrawElement | DrawPhase.AfterDrawElement;
+            return DrawPhase.BeforeDrawElement;
 
          return DrawPhase.None;
       }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Net;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
@@ -152,10 +153,11 @@ namespace ConversationControl
             ((CellCreationFilter)ultraGrid1.CreationFilter).RightAlignedCellIDs.Add((int) e.Row.Cells["id"].Value);
 
          e.Row.Cells["Conversation"].Appearance = appearance;
+         // The name and note are encoded, so that their markup characters show as text.
          e.Row.Cells["Conversation"].SetValue(string.Format(FormatText,
-                                                      e.Row.Cells["Name"].Value,
+                                                      WebUtility.HtmlEncode(Convert.ToString(e.Row.Cells["Name"].Value)),
                                                       e.Row.Cells["Date"].Value,
-                                                      e.Row.Cells["Note"].Value), false);
+                                                      WebUtility.HtmlEncode(Convert.ToString(e.Row.Cells["Note"].Value))), false);
       }
 
       private void ultraGrid1_BeforeRowActivate(object sender, RowEventArgs e)

@@ -64,13 +64,14 @@ namespace ConversationControl.Tests
          {
             Conversation control = Show(form, 300, 400);
             control.AddMessage("Ann", Time, "Hello Bob", Color.Red, Color.Yellow, Conversation.MessageAlignment.Left);
-            control.AddMessage("Bob", Time, "Hi Ann", Color.Blue, Color.LightGreen, Conversation.MessageAlignment.Right);
+            control.AddMessage("Bob", Time, "Hi <Ann> & co", Color.Blue, Color.LightGreen, Conversation.MessageAlignment.Right);
 
             UltraGrid grid = Grid(control);
             Assert.Equal(2, grid.Rows.Count);
             var format = (string) typeof(Conversation).GetField("FormatText", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             UltraGridCell cell = grid.Rows[1].Cells["Conversation"];
-            Assert.Equal(string.Format(format, "Bob", Time, "Hi Ann"), cell.Value);
+            // Markup characters in a message show as text.
+            Assert.Equal(string.Format(format, "Bob", Time, "Hi &lt;Ann&gt; &amp; co"), cell.Value);
             Assert.Equal(Color.Blue, cell.Appearance.ForeColor);
             Assert.Equal(Color.LightGreen, cell.Appearance.BackColor);
 
@@ -81,6 +82,8 @@ namespace ConversationControl.Tests
             // The bubbles' black outlines, the left one at the cell spacing (3), the right one 50 px in.
             Assert.True(Is(bitmap, 2, left, Color.Black) && Is(bitmap, 49, right, Color.Black));
             Assert.True(Is(bitmap, 45, right, SystemColors.Window));
+            // The corner outside the left bubble's rounded outline keeps the grid's colour.
+            Assert.True(Is(bitmap, 4, 2, SystemColors.Window));
             Assert.Contains(Enumerable.Range(10, 200), x => Enumerable.Range(0, right).Any(y => Is(bitmap, x, y, Color.Red)));
          }
       }

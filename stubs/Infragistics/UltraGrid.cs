@@ -1,13 +1,14 @@
 // Stand-in for the Infragistics WinForms grid (commercial, not to be had here), written from this
 // project's calls: the grid binds a list, follows its changes, lays out one element a row and a
 // cell through the creation filter, and paints them through the draw filter. HTML cells show
-// their text plain, tags dropped and one line a paragraph.
+// their text plain, tags dropped, entities decoded and one line a paragraph.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -198,7 +199,7 @@ namespace Infragistics.Win.UltraWinGrid
          string text = Convert.ToString(cell.Value);
          if (cell.Column.Style != ColumnStyle.HTML)
             return text;
-         return Regex.Replace(Regex.Replace(text, @"</p>\s*", "\n"), "<[^>]*>", "").Trim();
+         return WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(text, @"</p>\s*", "\n"), "<[^>]*>", "").Trim());
       }
 
       #endregion
@@ -219,7 +220,8 @@ namespace Infragistics.Win.UltraWinGrid
          var cellElement = element as CellUIElement;
          Appearance appearance = cellElement != null ? cellElement.Cell.Appearance : element is RowUIElement ? DisplayLayout.Override.RowAppearance : DisplayLayout.Appearance;
          Rectangle rect = element.Rect;
-         if (!Filter(phases, DrawPhase.BeforeDrawBackColor, ref drawParams) && appearance != null && !appearance.BackColor.IsEmpty)
+         // An alpha set to UseAlphaLevel by the filter leaves the colour out (no alpha level is set).
+         if (!Filter(phases, DrawPhase.BeforeDrawBackColor, ref drawParams) && drawParams.AppearanceData.BackColorAlpha != Alpha.UseAlphaLevel && appearance != null && !appearance.BackColor.IsEmpty)
             using (var brush = new SolidBrush(appearance.BackColor))
                graphics.FillRectangle(brush, rect);
          if (!Filter(phases, DrawPhase.BeforeDrawBorders, ref drawParams) && appearance != null && !appearance.BorderColor.IsEmpty)

@@ -93,7 +93,7 @@ namespace Infragistics.Win
       public string TextHAlignAsString { get; set; }
    }
 
-   public enum Alpha { UseAlphaLevel }
+   public enum Alpha { Default, UseAlphaLevel }
 
    public enum DefaultableBoolean { True, False }
 

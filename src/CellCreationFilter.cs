@@ -10,13 +10,13 @@ namespace ConversationControl
    /// </summary>
    internal class CellCreationFilter : IUIElementCreationFilter
    {
-      private int _voffset = 10;
+      private int _horizontalOffset = 10;
       private List<int> _rightAlignedCellIDs = new List<int>();
 
-      public int VOffset
+      public int HorizontalOffset
       {
-         get { return _voffset; }
-         set { _voffset = value; }
+         get { return _horizontalOffset; }
+         set { _horizontalOffset = value; }
       }
 
       public List<int> RightAlignedCellIDs
@@ -31,9 +31,9 @@ namespace ConversationControl
          if (uiElement is UltraGridUIElement)
          {
             UltraGrid grid = uiElement.Control as UltraGrid;
-            // For example, a grid 300 wide with VOffset 50 gives a column 228 wide. This leaves
-            // room for right-aligned cells to shift by VOffset.
-            grid.DisplayLayout.Bands[0].Columns["Conversation"].Width = uiElement.Rect.Width - VOffset - 22;
+            // For example, a grid 300 wide with HorizontalOffset 50 gives a column 228 wide. This
+            // leaves room for right-aligned cells to shift by HorizontalOffset.
+            grid.DisplayLayout.Bands[0].Columns["Conversation"].Width = uiElement.Rect.Width - HorizontalOffset - 22;
          }
 
          CellUIElement cell = parent as CellUIElement;
@@ -41,9 +41,9 @@ namespace ConversationControl
          {
             if (_rightAlignedCellIDs.Contains((int) cell.Row.Cells["id"].Value))
             {
-               // The cell starts VOffset to the right of the row's left edge. Both cases sit 1
-               // pixel below the row top.
-               cell.Rect = new Rectangle(new Point(cell.Parent.Rect.X + VOffset, cell.Parent.Rect.Y + 1), new Size(cell.Rect.Width, cell.Rect.Height));
+               // The cell starts HorizontalOffset to the right of the row's left edge. Both cases
+               // sit 1 pixel below the row top.
+               cell.Rect = new Rectangle(new Point(cell.Parent.Rect.X + HorizontalOffset, cell.Parent.Rect.Y + 1), new Size(cell.Rect.Width, cell.Rect.Height));
             }
             else
             {

@@ -40,7 +40,7 @@ namespace ConversationControl
       {
          CellCreationFilter creationFilter = new CellCreationFilter
                                              {
-                                                VOffset = 50
+                                                HorizontalOffset = 50
                                              };
 
          // Associate the ICreateFilter and IDrawFilter

@@ -28,7 +28,7 @@ namespace ConversationControl
       public void AfterCreateChildElements(UIElement parent)
       {
          UltraGridUIElement uiElement = parent as UltraGridUIElement;
-         if (uiElement is UltraGridUIElement)
+         if (uiElement != null)
          {
             UltraGrid grid = uiElement.Control as UltraGrid;
             // For example, a grid 300 wide with HorizontalOffset 50 gives a column 228 wide. This
@@ -37,7 +37,7 @@ namespace ConversationControl
          }
 
          CellUIElement cell = parent as CellUIElement;
-         if (cell is CellUIElement)
+         if (cell != null)
          {
             if (_rightAlignedCellIDs.Contains((int) cell.Row.Cells["id"].Value))
             {

@@ -16,7 +16,7 @@ namespace ConversationControl
    public class ConversationControl : UserControl
    {
       /// <summary>
-      /// Set the Alianment for the message
+      /// Set the Alignment for the message
       /// </summary>
       public enum MessageAlignment
       {

@@ -30,13 +30,13 @@ namespace ConversationControl
          InitializeComponent();
          // The filters must be attached before SetupGridData binds the grid, because binding
          // raises grid events and InitializeRow casts CreationFilter to CellCreationFilter.
-         HookupDrawFilter();
+         HookupFilters();
          SetupGridData();
       }
       #endregion
 
       #region Methods
-      private void HookupDrawFilter()
+      private void HookupFilters()
       {
          CellCreationFilter creationFilter = new CellCreationFilter
                                              {

@@ -43,7 +43,7 @@ namespace ConversationControl
                                                 HorizontalOffset = 50
                                              };
 
-         // Associate the ICreateFilter and IDrawFilter
+         // Associate the IUIElementCreationFilter and IUIElementDrawFilter
          // objects with the ultraGrid object
          ultraGrid1.CreationFilter = creationFilter;
 

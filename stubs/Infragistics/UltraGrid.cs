@@ -227,7 +227,6 @@ namespace Infragistics.Win.UltraWinGrid
          if (!Filter(phases, DrawPhase.BeforeDrawBorders, ref drawParams) && appearance != null && !appearance.BorderColor.IsEmpty)
             using (var pen = new Pen(appearance.BorderColor))
                graphics.DrawRectangle(pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
-         Filter(phases, DrawPhase.AfterDrawElement, ref drawParams);
 
          if (cellElement != null)
          {

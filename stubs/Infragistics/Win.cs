@@ -35,8 +35,7 @@ namespace Infragistics.Win
       None = 0,
       BeforeDrawElement = 1,
       BeforeDrawBackColor = 2,
-      BeforeDrawBorders = 4,
-      AfterDrawElement = 8
+      BeforeDrawBorders = 4
    }
 
    public struct UIElementDrawParams
